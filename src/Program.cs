@@ -28,10 +28,9 @@ namespace ReplaceKeyValue
                         webConfig = XElement.Load(reader);
                     }
 
-                    // The file is truncated when this opens, so the whole document is loaded into
-                    // memory first; if any step below throws, the file is left empty or partly
-                    // written.
-                    using (var writer = File.CreateText(filePath))
+                    // The document is changed in memory and the file is only written once every
+                    // key is set, so if any step below throws, the file is left as it was.
+                    using (var writer = new StringWriter())
                     {
                         for (int i = 1; i < args.Length; i += 2)
                         {
@@ -53,6 +52,7 @@ namespace ReplaceKeyValue
                         }
 
                         writer.Write(webConfig);
+                        File.WriteAllText(filePath, writer.ToString());
                     }
                 }
                 catch (FileNotFoundException fnfe)

@@ -30,6 +30,11 @@ namespace ReplaceKeyValue.Tests
             Assert.Contains("key=\"A\" value=\"x\"", file);
             Assert.Contains("key=\"B\" value=\"y\"", file);
             Assert.Contains("key=\"A\" value=\"3\"", file);
+
+            // A step that throws leaves the file as it was.
+            File.WriteAllText(path, "<configuration><appSettings><add key=\"A\" /></appSettings></configuration>");
+            Assert.ThrowsAny<Exception>(() => Run(path, "A", "x"));
+            Assert.Contains("<add key=\"A\" />", File.ReadAllText(path));
         }
 
         [Fact]
